@@ -3,20 +3,11 @@ namespace AutoMate.Plugins.Ftp.UI
     using System;
     using System.Runtime.InteropServices;
 
-    using SBSSHCommon;
-    using SBConstants;
-    using SBSSHConstants;
-    using SBSSHKeyStorage;
-    using SBSSHClient;
-    using SBTypes;
     using SBUtils;
-    using SBSSHPipeStreams;
-    using SBSSHFilters;
     using SBX509;
 
     using Plugins;
     using Plugins.UI;
-    using Plugins.UI.Ia2;
     using Plugins.UI.WPF;
 
 

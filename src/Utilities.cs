@@ -7,9 +7,7 @@ namespace AutoMate.Plugins.Ftp.UI
         using AutoMate.Plugins;
         using AutoMate.Plugins.UI;
         using SBUtils;
-        using SBSSHClient;
 
-        using SBConstants;
         using SBWinCertStorage;
         using SBX509;
 

@@ -1,8 +1,4 @@
-using SecureBlackbox.X509;
 using System.Security.Cryptography; 
-using SecureBlackbox;
-using SecureBlackbox.Licensing;
-using SecureBlackbox.SSH;
 using AutoMate.Utilities.v10;
 using AutoMate.Plugins.Ftp.Core;
 

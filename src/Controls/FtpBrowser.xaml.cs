@@ -17,8 +17,6 @@ using System.Windows.Input;
 using AutoMate.Plugins.UI.WPF;
 using AutoMate.Utilities.v10;
 using AutoMate.Plugins;
-using AutoMate.Utilities.v10.Interop;
-using AutoMate.Plugins.Ftp.WSActivity;
 
 namespace AutoMate.Plugins.Ftp.UI.Controls
 {

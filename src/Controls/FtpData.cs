@@ -1,10 +1,6 @@
 using System; 
 
-using SecureBlackbox.X509;
 using System.Security.Cryptography; 
-using SecureBlackbox;
-using SecureBlackbox.Licensing;
-using SecureBlackbox.SSH;
 using System.IO;
 using AutoMate.Utilities.v10;
 using AutoMate.Plugins.Ftp.Core;

@@ -4,15 +4,12 @@ using AutoMate.Plugins.UI;
 using AutoMate.Plugins.UI.WPF;
 using AutoMate.Plugins.UI.WPF.Controls;
 using System.Windows;
-using AutoMate.Plugins.Core;
 using System.IO;
 using System.Windows.Controls;
-using AutoMate.Plugins.Primitives;
 using System.Text;
 using AutoMate.Plugins.Ftp.Core;
 using AutoMate.Resources.Plugins.Ftp;
 using AutoMate.Utilities.v10;
-using AutoMate.Plugins.UI.Model;
 
 namespace AutoMate.Plugins.Ftp.UI.Controls
 {
@@ -105,7 +102,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
                 }
                 else txtTimeout.Text = "30";
 
-                Measure measure= StringUtilities.StringToEnum<Measure>(amlParam.GetString("MEASURE"), Measure.Minutes);
+                Measure measure= StringUtilities.StringToEnum<Measure>(amlParam.GetString("MEASURE"), AutoMate.Plugins.Ftp.Actions.Measure.Minutes);
                 cmbMeasure.SelectedIndex = (int)measure;
 
                 if (amlParam.Has("UPLOADBUFFERSIZE"))
@@ -313,7 +310,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
                 }
 
                 Measure measure = (Measure)cmbMeasure.SelectedIndex;
-                if (measure != Measure.Minutes)
+                if (measure != AutoMate.Plugins.Ftp.Actions.Measure.Minutes)
                 {
                     amlParam.Set("MEASURE", measure.ToString().ToLower());
                 }

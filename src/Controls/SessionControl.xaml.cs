@@ -5,7 +5,6 @@ using AutoMate.Plugins.Ftp.Binders.Ftp;
 using AutoMate.Plugins.UI.WPF;
 using AutoMate.Plugins.UI.WPF.Controls;
 using AutoMate.Resources.Plugins.Ftp;
-using SecureBlackbox;
 
 namespace AutoMate.Plugins.Ftp.UI.Controls
 {

@@ -12,7 +12,6 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
     using AutoMate.Plugins.Ftp.UI.Controls;
     using AutoMate.Resources.Plugins.Ftp;
 
-    using SBFTPCommon;
 	using System.Diagnostics;
 
     [ActivityPresentation(Presents = typeof(ChangeFolderActivity), AutowireBinder = true)]

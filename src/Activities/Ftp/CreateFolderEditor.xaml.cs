@@ -14,7 +14,6 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
     using AutoMate.Plugins.Ftp.UI.Controls;
     using AutoMate.Resources.Plugins.Ftp;
 
-    using SBFTPCommon;
 
     /// <summary>
     /// Interaction logic for CreateFolderEditor.xaml

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using AutoMate.Plugins.UI;
+using WPF = AutoMate.Plugins.UI.WPF;
 using AutoMate.Plugins.Ftp.Binders.Ftp;
 
 namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using AutoMate.Plugins.UI;
+using WPF = AutoMate.Plugins.UI.WPF;
 using AutoMate.Plugins.Ftp.Binders.Ftp;
 using AutoMate.Plugins.Ftp.Actions;
 using AutoMate.Plugins.Ftp.UI.Controls;

@@ -13,7 +13,6 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
     using AutoMate.Plugins.Ftp.UI.Controls;
     using AutoMate.Resources.Plugins.Ftp;
 
-    using SBFTPCommon;
 
     /// <summary>
     /// Interaction logic for RemoveFolderEditor.xaml

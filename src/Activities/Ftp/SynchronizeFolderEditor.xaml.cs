@@ -15,8 +15,6 @@ using System.IO;
 using AutoMate.Plugins.Ftp.UI.Controls;
 using AutoMate.Resources.Plugins.Ftp;
 
-using SBFTPCommon;
-using SBFTPConst;
 
 using System.Diagnostics;
 

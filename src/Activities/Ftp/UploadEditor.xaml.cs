@@ -1,13 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using AutoMate.WPF.Library;
-using AutoMate.Core;
 using AutoMate.Plugins.UI;
 using AutoMate.Plugins.UI.WPF;
 using AutoMate.Plugins.UI.WPF.Controls;
 using AutoMate.Plugins.Ftp.Binders.Ftp;
-using AutoMate.Plugins.Ftp.Enumerations;
 using AutoMate.Plugins.Ftp.Activities.Ftp;
 
 namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
