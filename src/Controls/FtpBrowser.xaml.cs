@@ -561,7 +561,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
           bool hasErrors = false;
           try
           {
-            hasErrors = loginFTPProperty.Validate(this.ActivityPane);
+            hasErrors = !loginFTPProperty.Validate(this.ActivityPane);
           }
           catch
           {

@@ -607,7 +607,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
 
         private void cmbConnectionType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (isLoaded&&txtPort.Text.Equals("21") || txtPort.Text.Equals("990") || txtPort.Text.Equals("22"))
+            if (isLoaded&&(txtPort.Text.Equals("21") || txtPort.Text.Equals("990") || txtPort.Text.Equals("22")))
             {
                 if (cmbConnectionType.SelectedIndex==(int)ConnectionType.FTP || cmbConnectionType.SelectedIndex == (int)ConnectionType.FtpsExplicit)
                     txtPort.Text = "21";
