@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
 using System.Security.Authentication;
 using AutoMate.Plugins.Ftp.Constructs;
 using Renci.SshNet;
@@ -48,6 +49,31 @@ namespace AutoMate.Plugins.Ftp.Core
         protected void Log(string line)
         {
             server.LogOptions.LogCommunication += line + Environment.NewLine;
+        }
+
+        /// <summary>
+        /// Puts a failure to connect in the words Utilities.GetFtpBase looks for
+        /// </summary>
+        /// <param name="ex">The library's exception</param>
+        /// <returns>A timeout or a host name that doesn't resolve in those words; null for any other failure, which keeps its own message</returns>
+        protected Exception ConnectFailure(Exception ex)
+        {
+            for (Exception inner = ex; inner != null; inner = inner.InnerException)
+            {
+                SocketException socket = inner as SocketException;
+
+                if (inner is TimeoutException || inner is Renci.SshNet.Common.SshOperationTimeoutException || (socket != null && socket.SocketErrorCode == SocketError.TimedOut))
+                {
+                    return new Exception("Timeout exceeded", ex);
+                }
+
+                if (socket != null && (socket.SocketErrorCode == SocketError.HostNotFound || socket.SocketErrorCode == SocketError.NoData || socket.SocketErrorCode == SocketError.TryAgain))
+                {
+                    return new Exception("Unable to resolve hostname " + server.Host, ex);
+                }
+            }
+
+            return null;
         }
 
         #region Choices

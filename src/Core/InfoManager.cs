@@ -22,7 +22,7 @@ namespace AutoMate.Plugins.Ftp.Core
         /// </summary>
         public static string GetSftpHostKeyFilePath()
         {
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AutoMate.Plugins.Ftp", "SftpHostKeys.txt");
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "AutoMate.Plugins.Ftp", "SftpHostKeys.txt");
         }
     }
 }

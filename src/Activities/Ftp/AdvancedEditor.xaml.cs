@@ -15,6 +15,7 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
         public AdvancedEditor()
         {
             InitializeComponent();
+            this.cmbFtpCommand.ItemsSource = System.Enum.GetValues(typeof(FtpCommand));
             this.ActivityChanged += new ActivityChangedEventHandler(AdvancedEditor_ActivityChanged);
             this.ActivityChanging += new ActivityChangingEventHandler(AdvancedEditor_ActivityChanging);
             this.ActivityValidating += new ActivityValidateEventHandler(AdvancedEditor_ActivityValidating);

@@ -16,6 +16,7 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
             : base()
         {
             InitializeComponent();
+            cmbTimeZones.ItemsSource = TimeZoneInfo.GetSystemTimeZones();
 
             ActivityChanged += DownloadEditor_ActivityChanged;
             ActivityChanging += DownloadEditor_ActivityChanging;

@@ -31,6 +31,11 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
         public SynchronizeFolderEditor()
         {
             this.InitializeComponent();
+            this.SyncOverwriteCollection.Add("Always");
+            this.SyncOverwriteCollection.Add("Never");
+            this.SyncOverwriteCollection.Add("If newer");
+            this.cmbSyncOverwrite.ItemsSource = this.SyncOverwriteCollection;
+            this.cmbTimeZones.ItemsSource = TimeZoneInfo.GetSystemTimeZones();
             this.ActivityChanged += this.SynchronizeFolderEditor_ActivityChanged;
             this.ActivityChanging += this.SynchronizeFolderEditor_ActivityChanging;
             this.ActivityValidating += this.SynchronizeFolderEditor_ActivityValidating;

@@ -16,6 +16,7 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
             : base()
         {
             InitializeComponent();
+            cmbTimeZones.ItemsSource = TimeZoneInfo.GetSystemTimeZones();
 
             ActivityChanged += UploadEditor_ActivityChanged;
             ActivityChanging += UploadEditor_ActivityChanging;
