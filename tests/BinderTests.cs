@@ -5,6 +5,7 @@ using AutoMate.Plugins;
 using AutoMate.Plugins.Ftp.Actions;
 using AutoMate.Plugins.Ftp.Binders.Ftp;
 using AutoMate.Plugins.Ftp.UI.Actions;
+using AutoMate.Plugins.UI;
 using Xunit;
 
 public class BinderTests
@@ -46,6 +47,32 @@ public class BinderTests
             Assert.NotEqual(expected.Attribute(secret).Value, saved.GetString(secret));
         }
         Assert.Equal(MapSecrets(plain, s => s), MapSecrets(saved.Markup, action.Decrypt));
+    }
+
+    // Every field each editor's binder reads, set off its default, comes back as it was loaded;
+    // then a step with no session gets the action's default one, and a field at its default stays out
+    [Theory]
+    [InlineData(typeof(LogoffBinder), "<AMFTP SESSION=\"S1\" />", null)]
+    [InlineData(typeof(ChangeFolderBinder), "<AMFTP SESSION=\"S1\" REMOTEFOLDER=\"/in\" />", null)]
+    [InlineData(typeof(CreateFolderBinder), "<AMFTP SESSION=\"S1\" REMOTEFOLDER=\"/new\" />", null)]
+    [InlineData(typeof(RemoveFolderBinder), "<AMFTP SESSION=\"S1\" REMOTEFOLDER=\"/Old\" MATCHCASE=\"yes\" />", null)]
+    [InlineData(typeof(DeleteFileBinder), "<AMFTP SESSION=\"S1\" REMOTEFILE=\"*.tmp\" TRAVERSALMODE=\"Include subfolders\" />", null)]
+    [InlineData(typeof(RenameFileBinder), "<AMFTP SESSION=\"S1\" REMOTEFILE=\"a.txt\" NEWNAME=\"b.txt\" />", null)]
+    [InlineData(typeof(FxpBinder), "<AMFTP SESSION=\"S1\" DESTINATIONSESSION=\"S2\" SOURCEFILE=\"/out/a.txt\" DESTINATIONFILE=\"/in/a.txt\" DATASET=\"sent\" />", null)]
+    [InlineData(typeof(UploadFileBinder), "<AMFTP SESSION=\"S1\" REMOTEFILE=\"/in/a.txt\" LOCALFILE=\"c:\\a.txt\" DATASET=\"sent\" IFNEWERTHAN=\"yes\" IFOLDERTHAN=\"yes\" TRANSFERTYPE=\"ASCII\" TIMEZONE=\"UTC\" />", null)]
+    [InlineData(typeof(SynchronizeFolderBinder), "<AMFTP SESSION=\"S1\" REMOTEFOLDER=\"/in\" LOCALFOLDER=\"c:\\in\" DATASET=\"synced\" SYNCHRONIZATION=\"Remote to local\" OVERWRITE=\"If newer\" TIMEZONE=\"UTC\" />", null)]
+    [InlineData(typeof(DeleteFileBinder), "<AMFTP REMOTEFILE=\"a.txt\" TRAVERSALMODE=\"This folder only\" />", "<AMFTP SESSION=\"FTPSession1\" REMOTEFILE=\"a.txt\" />")]
+    [InlineData(typeof(SynchronizeFolderBinder), "<AMFTP REMOTEFOLDER=\"/in\" SYNCHRONIZATION=\"Local to remote\" OVERWRITE=\"Always\" />", "<AMFTP SESSION=\"FTPSession1\" REMOTEFOLDER=\"/in\" />")]
+    [InlineData(typeof(UploadFileBinder), "<AMFTP SESSION=\"S1\" LOCALFILE=\"c:\\a.txt\" TRANSFERTYPE=\"Binary\" />", "<AMFTP SESSION=\"S1\" LOCALFILE=\"c:\\a.txt\" />")]
+    public void StepBindersSaveTheStepTheyLoaded(Type binderType, string markup, string expected)
+    {
+        action.DefaultSessionName = "FTPSession1";
+        ActivityBinder binder = (ActivityBinder)Activator.CreateInstance(binderType);
+        binder.Load(AmPluginComponent.CreateParam(markup), action);
+
+        AmlParam saved = AmPluginComponent.CreateParam("<AMFTP />");
+        binder.Save(saved, action);
+        Assert.Equal(expected ?? markup, saved.Markup);
     }
 
     [Fact]
