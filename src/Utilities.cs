@@ -249,13 +249,17 @@ namespace AutoMate.Plugins.Ftp.UI
                 {
                     throw new ActivityException(FtpErrors.ErrorDNSLookupFailure, R.ErrorDNSLookupFailure);
                 }
+                else if (errorMessage.Contains("host key could not be verified"))
+                {
+                    throw new ActivityException(FtpErrors.ErrorValidateSftpHostKey, R.ErrorValidateSftpHostKey);
+                }
 
                 throw new ActivityException(FtpErrors.ErrorConnecting, R.ErrorFtpFailed_f, ex.Message);
             }
             finally
             {
                 // Log Logon information and communication
-                LogonLog(ftpBase.Server.LogOptions);
+                LogonLog(server.LogOptions);
             }
 
             if (ftpBase.Server.IsSftp)

@@ -80,8 +80,12 @@ public class ConnectionTests : IClassFixture<ServerFixture>
         string keys = InfoManager.GetSftpHostKeyFilePath();
         Assert.StartsWith(fixture.Root, keys);
 
-        ActivityException refused = Assert.Throws<ActivityException>(() => Connect(step));
+        // an unknown key is refused before the client logs in
+        ServerConstruct unknown = Utilities.GetFtpServer(AmPluginComponent.CreateParam("<AMFTP " + step + " />"), action);
+        ActivityException refused = Assert.Throws<ActivityException>(() => Utilities.GetFtpBase(unknown));
         Assert.Equal(FtpErrors.ErrorValidateSftpHostKey, (FtpErrors)refused.ErrorCode);
+        Assert.Contains("Host key: ", unknown.LogOptions.LogCommunication);
+        Assert.DoesNotContain("Logged in", unknown.LogOptions.LogCommunication);
 
         Connect(step + " SFTPHOSTKEYNOTFOUND=\"Store\"").Logoff();
         Connect(step + " SFTPHOSTKEYNOTFOUND=\"Store\"").Logoff();

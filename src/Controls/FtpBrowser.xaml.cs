@@ -107,6 +107,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
 
             ftpRegistry.SetValue("Height", this.Height);
             ftpRegistry.SetValue("Width", this.Width);
+            ftpRegistry.Close();
         }
 
         /// <summary>
@@ -121,6 +122,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
 
             object height = ftpRegistry.GetValue("Height");
             object width = ftpRegistry.GetValue("Width");
+            ftpRegistry.Close();
 
             if (height != null && width != null)
             {
@@ -154,6 +156,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
                 registry = Registry.CurrentUser.CreateSubKey(InfoManager.GetFtpConnectionRegistryPath());
 
             string[] siteName = registry.GetSubKeyNames();
+            registry.Close();
             for (int counter = 0; counter < siteName.Length; counter++)
             {
                 string subKey = siteName[counter];
@@ -276,6 +279,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
                 ftpRegistry = Registry.CurrentUser.CreateSubKey(InfoManager.GetFtpConnectionRegistryPath() + cboConnections.Text);
 
             tagline = ftpRegistry.GetValue("Tagline") != null ? (string)ftpRegistry.GetValue("Tagline") : string.Empty;
+            ftpRegistry.Close();
 
             if (!string.IsNullOrWhiteSpace(tagline))
                 tagline = this.ActivityPane.Decrypt(tagline);
@@ -297,6 +301,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
                 tagline = this.ActivityPane.Encrypt(tagline);
 
             registry.SetValue("Tagline", tagline);
+            registry.Close();
         }
         /// <summary>
         /// Enable or disable button
@@ -424,6 +429,10 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
                 param = AmPluginComponent.CreateParam(tagline);
                 ftpBaseClient = Utilities.GetFtpBase(Utilities.GetFtpServer(param, this.ActionForm));
               }
+              else
+              {
+                throw new InvalidOperationException(AutoMate.Resources.Plugins.Ftp.R.MsgSelectConnection);
+              }
 
               outputLog.AppendText(ftpBaseClient.Server.LogOptions.LogCommunication);
               GetFtpFileList();
@@ -542,6 +551,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
             RegistryKey registry = Registry.CurrentUser.OpenSubKey(InfoManager.GetFtpConnectionRegistryPath() + cboConnections.Text);
             if (registry != null)
             {
+                registry.Close();
                 Registry.CurrentUser.DeleteSubKeyTree(InfoManager.GetFtpConnectionRegistryPath() + cboConnections.Text);
             }
             this.GetSiteNames();
@@ -563,9 +573,10 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
           {
             hasErrors = !loginFTPProperty.Validate(this.ActivityPane);
           }
-          catch
+          catch (Exception exp)
           {
-
+            hasErrors = true;
+            MessageBox.Show(exp.Message);
           }
           if (!hasErrors)
           {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using AutoMate.Plugins.Ftp.Actions;
 using AutoMate.Plugins.Ftp.Constructs;
 using Renci.SshNet;
@@ -211,12 +212,19 @@ namespace AutoMate.Plugins.Ftp.Core
         }
 
         /// <summary>
-        /// Keeps the host key's fingerprint for the host-key check
+        /// Keeps the host key's fingerprint for the host-key check, and with the Fail policy refuses a key
+        /// that the known host keys lack, before any credentials are sent
         /// </summary>
         private void client_HostKeyReceived(object sender, HostKeyEventArgs e)
         {
             Server.ServerKey = "SHA256:" + e.FingerPrintSHA256;
             Log(string.Format("Host key: {0} {1}", e.HostKeyName, Server.ServerKey));
+
+            if (Server.HostKey == SftpHostKey.CheckPolicy && Server.ValidationOptions == SftpHostKeyValidateOptions.Fail)
+            {
+                string filePath = InfoManager.GetSftpHostKeyFilePath();
+                e.CanTrust = File.Exists(filePath) && File.ReadAllText(filePath).Contains(string.Format("{0}|{1}|{2}", Server.Host, Server.Port, Server.ServerKey));
+            }
         }
 
         #endregion
