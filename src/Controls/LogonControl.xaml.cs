@@ -26,7 +26,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
             InitializeComponent();
             this.cmbSftpVersions.ItemsSource = FtpBase.GetSftpVersionsNames();
             this.cmbSftpMacAlgos.ItemsSource = FtpBase.GetSftpMacAlgosNames();
-            this.cmbSftpEncryptionAlgos.ItemsSource = FtpBase.GetSftpEncrytpAlgosNames();
+            this.cmbSftpEncryptionAlgos.ItemsSource = FtpBase.GetSftpEncryptAlgosNames();
             this.cmbSftpKeyExchangeAlgos.ItemsSource = FtpBase.GetSftpKeyExchangeAlgosNames();
             this.cmbSftpPublicKeyAlgos.ItemsSource = FtpBase.GetSftpPublicKeyAlgosNames();
             this.cmbFtpOptions.ItemsSource = FtpBase.GetFtpOptionsNames();

@@ -18,7 +18,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
             {
                 cmbSftpVersions.ItemsSource = AutoMate.Plugins.Ftp.Core.FtpBase.GetSftpVersionsNames();
                 cmbSftpMacAlgos.ItemsSource = AutoMate.Plugins.Ftp.Core.FtpBase.GetSftpMacAlgosNames();
-                cmbSftpEncryptionAlgos.ItemsSource = AutoMate.Plugins.Ftp.Core.FtpBase.GetSftpEncrytpAlgosNames();
+                cmbSftpEncryptionAlgos.ItemsSource = AutoMate.Plugins.Ftp.Core.FtpBase.GetSftpEncryptAlgosNames();
                 cmbSftpKeyExchangeAlgos.ItemsSource = AutoMate.Plugins.Ftp.Core.FtpBase.GetSftpKeyExchangeAlgosNames();
                 cmbSftpPublicKeyAlgos.ItemsSource = AutoMate.Plugins.Ftp.Core.FtpBase.GetSftpPublicKeyAlgosNames();
                 cmbFtpOptions.ItemsSource = AutoMate.Plugins.Ftp.Core.FtpBase.GetFtpOptionsNames();

@@ -93,7 +93,7 @@ namespace AutoMate.Plugins.Ftp.Core
             return WithFirst("All", SshAlgorithms().HmacAlgorithms.Keys);
         }
 
-        public static List<string> GetSftpEncrytpAlgosNames()
+        public static List<string> GetSftpEncryptAlgosNames()
         {
             return WithFirst("All", SshAlgorithms().Encryptions.Keys);
         }

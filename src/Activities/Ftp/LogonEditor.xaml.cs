@@ -26,7 +26,7 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
             {
                 cmbSftpVersions.ItemsSource = FtpBase.GetSftpVersionsNames();
                 cmbSftpMacAlgos.ItemsSource = FtpBase.GetSftpMacAlgosNames();
-                cmbSftpEncryptionAlgos.ItemsSource = FtpBase.GetSftpEncrytpAlgosNames();
+                cmbSftpEncryptionAlgos.ItemsSource = FtpBase.GetSftpEncryptAlgosNames();
                 cmbSftpKeyExchangeAlgos.ItemsSource = FtpBase.GetSftpKeyExchangeAlgosNames();
                 cmbSftpPublicKeyAlgos.ItemsSource = FtpBase.GetSftpPublicKeyAlgosNames();
                 cmbFtpOptions.ItemsSource = FtpBase.GetFtpOptionsNames();
@@ -73,7 +73,7 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
                 if (!Validate(txtUploadBufferSize, !string.IsNullOrEmpty(txtUploadBufferSize.Text),
                     AutoMate.Resources.Plugins.Ftp.R.ErrorFtpMissingUploadBuffer)) return;
             }
-            if (ConnectionType == AutoMate.Plugins.Ftp.Actions.ConnectionType.SFPT)
+            if (ConnectionType == AutoMate.Plugins.Ftp.Actions.ConnectionType.Sftp)
             {
                 if (!Validate(txtSftpPrivateKey, !string.IsNullOrEmpty(txtSftpPrivateKey.Text),
                     AutoMate.Resources.Plugins.Ftp.R.ErrorFtpMissingSftpKey)) return;
