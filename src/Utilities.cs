@@ -74,7 +74,7 @@ namespace AutoMate.Plugins.Ftp.UI
                 }
             }
 
-            server.Port = p.GetInt("PORT", Convert.ToInt32("21"));
+            server.Port = p.GetInt("PORT", 21);
 
             ConnectionType ftpType = StringUtilities.StringToEnum<ConnectionType>(p.GetString("TYPE"), ConnectionType.Unencrypted);
 
@@ -119,7 +119,7 @@ namespace AutoMate.Plugins.Ftp.UI
 
             server.Timeout = timeout;
 
-            server.UploadBufferSize = p.GetInt("UPLOADBUFFERSIZE", Convert.ToInt32("65536"));
+            server.UploadBufferSize = p.GetInt("UPLOADBUFFERSIZE", 65536);
 
             if (p.Has("FTPOPTIONS"))
             {
@@ -195,7 +195,7 @@ namespace AutoMate.Plugins.Ftp.UI
             else
             {
                 proxyConstruct.Server = p.GetString("PROXYSERVER", false);
-                proxyConstruct.Port = p.GetInt("PROXYPORT", Convert.ToInt32("1028"));
+                proxyConstruct.Port = p.GetInt("PROXYPORT", 1028);
                 if (p.Has("PROXYUSERNAME") && p.Has("PROXYPASSWORD"))
                 {
                     proxyConstruct.Username = p.GetString("PROXYUSERNAME");

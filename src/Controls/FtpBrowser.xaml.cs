@@ -126,11 +126,8 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
 
             if (height != null && width != null)
             {
-                double hgt = Convert.ToDouble(height.ToString());
-                double wdt = Convert.ToDouble(width.ToString());
-
-                this.Height = hgt;
-                this.Width = wdt;
+                this.Height = Convert.ToDouble(height.ToString());
+                this.Width = Convert.ToDouble(width.ToString());
             }
         }
 
@@ -159,8 +156,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
             registry.Close();
             for (int counter = 0; counter < siteName.Length; counter++)
             {
-                string subKey = siteName[counter];
-                cboConnections.Items.Add(subKey);
+                cboConnections.Items.Add(siteName[counter]);
             }
         }
         /// <summary>

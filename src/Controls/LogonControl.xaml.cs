@@ -65,8 +65,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
                 
                 txtServer.Text = amlParam.GetString("SERVER");
                 
-                bool b = amlParam.GetBoolean("ANONYMOUSLOGIN");
-                chbAnonymous.IsChecked = b;
+                chbAnonymous.IsChecked = amlParam.GetBoolean("ANONYMOUSLOGIN");
                 txtUsername.Text = amlParam.GetString("USERNAME");
                 if (amlParam.Has("PASSWORD"))
                 {
@@ -87,8 +86,7 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
                 if (amlParam.Has("LOGFILE"))
                 {
                     txtLogfile.Text = amlParam.GetString("LOGFILE");
-                    bool l = amlParam.GetBoolean("OVERWRITELOG", true);
-                    chbOverwriteLog.IsChecked = l;
+                    chbOverwriteLog.IsChecked = amlParam.GetBoolean("OVERWRITELOG", true);
                 }
                 else
                 {

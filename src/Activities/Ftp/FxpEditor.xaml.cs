@@ -67,7 +67,7 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
             try
             {
                 Controls.FtpBrowser frmBrowser = new Controls.FtpBrowser();
-                frmBrowser.Owner = (Window)this.ActionWindow;
+                frmBrowser.Owner = this.ActionWindow;
                 frmBrowser.ActionForm = this.Action;
                 frmBrowser.ActivityPane = this;
                 frmBrowser.ftpBrowserHandler += new Controls.FtpBrowser.FtpBrowserHandler(ftpBrowser_ftpBrowserHandler);
@@ -89,7 +89,7 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
             try
             {
                 Controls.FtpBrowser frmBrowser = new Controls.FtpBrowser();
-                frmBrowser.Owner = (Window)this.ActionWindow;
+                frmBrowser.Owner = this.ActionWindow;
                 frmBrowser.ActionForm = this.Action;
                 frmBrowser.ActivityPane = this;
                 frmBrowser.ftpBrowserHandler += new Controls.FtpBrowser.FtpBrowserHandler(ftpBrowser_ftpBrowserHandlerLocal);

@@ -78,7 +78,7 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
             {
 
                 UI.Controls.FtpBrowser browser = new Controls.FtpBrowser();
-                browser.Owner = (Window)ActionWindow;
+                browser.Owner = ActionWindow;
                 browser.ActionForm = this.Action;
                 browser.ActivityPane = this;
                 browser.ftpBrowserHandler += new UI.Controls.FtpBrowser.FtpBrowserHandler(ftpBrowser_ftpBrowserHandler);
