@@ -16,7 +16,6 @@ namespace AutoMate.Plugins.Ftp.UI
 
     using AutoMate.Resources.Plugins.Ftp;
     using AutoMate.Utilities.v10;
-    using AutoMate.Plugins.UI;
     using AutoMate.Plugins.Ftp;
     using AutoMate.Plugins.Ftp.Constructs;
     using AutoMate.Plugins.Ftp.Core;
@@ -36,5 +35,5 @@ namespace AutoMate.Plugins.Ftp.UI
         public FtpPluginPresentation() {}
         
     }
-    #endregion //End Fpt Plugin Presentation
+    #endregion //End Ftp Plugin Presentation
 }

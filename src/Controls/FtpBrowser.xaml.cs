@@ -233,29 +233,29 @@ namespace AutoMate.Plugins.Ftp.UI.Controls
             FtpDataCollection.Add(ftpData);
 
             txtCurrentDirectory.Text = ftpBaseClient.GetWorkingDirectory();
-            List<FileConstruct> getLongList = ftpBaseClient.GetLongList(string.Empty);
-            foreach (FileConstruct data in getLongList)
+            List<FileConstruct> fileList = ftpBaseClient.GetLongList(string.Empty);
+            foreach (FileConstruct data in fileList)
             {
-                FtpData ftpData1 = new FtpData();
-                ftpData1.Name = data.Name;
+                FtpData fileItem = new FtpData();
+                fileItem.Name = data.Name;
 
-                if (!(ftpData1.Name.Equals(".")) && !(ftpData1.Name.Equals("..")))
+                if (!(fileItem.Name.Equals(".")) && !(fileItem.Name.Equals("..")))
                 {
-                    ftpData1.Date = data.ModifiedDate;
+                    fileItem.Date = data.ModifiedDate;
 
-                    ftpData1.Type = (data.IsDirectory == true) ? 0 : 1;
+                    fileItem.Type = (data.IsDirectory == true) ? 0 : 1;
 
                     //type is FILE
-                    if (ftpData1.Type == 1)
+                    if (fileItem.Type == 1)
                     {
-                        ftpData1.Size = data.Size;
+                        fileItem.Size = data.Size;
                     }
                     //type is FOLDER, do not show the size
                     else
                     {
-                        ftpData1.Size = -1;
+                        fileItem.Size = -1;
                     }
-                    FtpDataCollection.Add(ftpData1);
+                    FtpDataCollection.Add(fileItem);
                 }
             }
 
