@@ -95,11 +95,7 @@ namespace AutoMate.Plugins.Ftp.UI.Activities.Ftp
         {
             if (ftpFile.EndsWith("*.*"))
             {
-                int idx = ftpFile.LastIndexOf(System.IO.Path.AltDirectorySeparatorChar);
-                if (idx >= 0)
-                {
-                    ftpFile = ftpFile.Substring(0, idx > 0 ? idx : 1);
-                }
+                ftpFile = Utilities.GetDirectoryName(ftpFile);
             }
             txtRemoteFolder.Text = ftpFile;
         }
